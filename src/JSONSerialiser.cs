@@ -1,0 +1,59 @@
+using UnityEngine;
+using System.IO;
+using System.Text;
+
+public class JSONSerialiser {
+
+    private string path;
+
+    private string filename;
+    
+    public JSONSerialiser(string filename)
+    {
+
+        // Save writes under Assets/Resources so that Load can later find the file by name through
+        // Resources.Load.
+        path = Application.dataPath + "/Resources/";
+        path += filename;
+        this.filename = filename;
+
+    }
+
+    public void Save<T>(T data)
+    {
+
+        string jsonstring = MiniJSON.Json.Serialize(data);
+
+        string filePath = path + ".json";
+
+        using (System.IO.StreamWriter writer = new StreamWriter(filePath,false,Encoding.UTF8))
+        {
+            writer.WriteLine(jsonstring);
+        }
+    }
+
+    public T Load<T>() where T : new()
+    {
+        T inst;
+        // Load uses the bare name without ".json", the extension that Save appends.
+        TextAsset jsonfile = Resources.Load<TextAsset>(filename);
+
+        if (jsonfile == null)
+        {
+            // A missing file yields a fresh item rather than null.
+            inst = ItemFactory<T>.GetNewItem();
+            return inst;
+        }
+        else
+        {
+           
+            // The cast only succeeds if T matches the type MiniJSON returns for the file's
+            // top-level value.
+            inst = (T)MiniJSON.Json.Deserialize(jsonfile.text);
+            return inst;
+        }
+
+    }
+
+
+}

@@ -1,0 +1,15 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class RatingText : MonoBehaviour {
+    Text ratingText;
+
+	void Start () {
+        ratingText = GetComponent<Text>();
+	}
+	
+	void Update () {
+        // Refreshed every frame, so it stays in step with any XP change.
+        ratingText.text = AchievementsManager.CurrentXP.ToString();
+	}
+}
