@@ -37,7 +37,7 @@ public class BotController : MonoBehaviour
     {
         // isTurning stops a second coroutine from starting every frame; Bullet.OnDestroy resets
         // it.
-        if (GameManager.turnOwner == TurnOwner.Bot && !isTurning)
+        if (GameManager.turnOwner == GameManager.Owner.bot && !isTurning)
         {
 
             StartCoroutine("BotTurn");

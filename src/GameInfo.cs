@@ -63,6 +63,7 @@ public class GameInfo : MonoBehaviour {
 		if(Instance == null)
 		{
 			Instance = this;
+			DontDestroyOnLoad(gameObject);
 		}
 		else
 		{
@@ -236,7 +237,7 @@ public class GameInfo : MonoBehaviour {
 				sceneTransitionInfo.battleWorms.Add(new SceneTransitionInfo.BattleWorm(0));
 			}
 		}
-		MainMenu.Instance.LoadLevel(1);
+		LevelLoader.Instance.LoadLevel("Battle");
 	}
 
 	public static void AddRating(int amount)

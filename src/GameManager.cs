@@ -108,6 +108,7 @@ public class GameManager : MonoBehaviour {
 	void Awake()
 	{
 		Instance = this;
+		ready = false;
 		SetArena();
 		SetWormsCount();
 		SetWormsPositions();
@@ -116,6 +117,7 @@ public class GameManager : MonoBehaviour {
 
 	// Use this for initialization
 	void Start () {
+		StopTimer();
 		StartCoroutine( PreparingManagement() );
 		cameraScript = Camera.main.GetComponent<SmoothFollow>();
 	}
@@ -267,8 +269,8 @@ public class GameManager : MonoBehaviour {
 			if(GameInfo.tutorial == false)
 			{
 				var id = Random.Range(0, botWeaponList.Count);
-				teamBot[i].GetComponent<Worm>().weapon = weapons[id];
-				botWeaponList.Remove(id);
+				teamBot[i].GetComponent<Worm>().weapon = weapons[botWeaponList[id]];
+				botWeaponList.RemoveAt(id);
 			}
 			else
 			{
@@ -287,6 +289,7 @@ public class GameManager : MonoBehaviour {
 	{
 		yield return new WaitForSeconds(preparingTime);
 
+		StartTimer();
 		turnOwner = GetRandomOwner();
 		wormTurn = GetRandomWorm();
 

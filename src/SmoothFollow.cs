@@ -69,7 +69,7 @@ public class SmoothFollow : MonoBehaviour {
 			zooming = false;
 		}
 
-		if (GameManager.Instance.gameStage == GameManager.GameStage.camera) {
+		if (GameManager.Instance.gameStage == GameManager.GameStage.cameraManipulation) {
 			if (Input.GetMouseButtonDown (0))
 				initialTouchPosition0 = new Vector2 (Input.mousePosition.x, Input.mousePosition.y);
 

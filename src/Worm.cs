@@ -80,13 +80,13 @@ public class Worm : MonoBehaviour {
 	void InitiallizeWeapon(){
 		int weaponID = weapon.weaponID;
 		if (owner == GameManager.Owner.player) {
-			if (GameInfo.wormTheme == GameInfo.WormTheme.redTheme) {
+			if (GameInfo.wormTheme == GameInfo.WormTheme.red) {
 				weaponSprite.sprite = GameInfo.Instance.redArmWeapons [weaponID];
 			} else {
 				weaponSprite.sprite = GameInfo.Instance.greenArmWeapon [weaponID];
 			}
 		} else {
-			if (GameInfo.wormTheme == GameInfo.WormTheme.redTheme) {
+			if (GameInfo.wormTheme == GameInfo.WormTheme.red) {
 				weaponSprite.sprite = GameInfo.Instance.greenArmWeapon [weaponID];
 			} else {
 				weaponSprite.sprite = GameInfo.Instance.redArmWeapons [weaponID];
