@@ -7,32 +7,13 @@ using Twitter;
 /// <summary>
 /// The share window: a title and a Facebook and a Twitter button, each labelled with its text.
 /// </summary>
-public class SharingUI : MonoBehaviour
+public class SharingUI : WindowUI<SharingUI>
 {
-	public static SharingUI Instance;
-
-	public GameObject window;
 	public Text titleText, facebookText, twitterText;
 
-	private Canvas canvas;
 	private string message;
 	private FacebookDelegate<IShareResult> onFacebook;
 	private PostTweetCallback onTwitter;
-
-	void Awake()
-	{
-		// Only the first instance survives scene loads, and later copies destroy themselves.
-		if (Instance != null)
-		{
-			Destroy(gameObject);
-		}
-		else
-		{
-			Instance = this;
-			DontDestroyOnLoad(gameObject);
-		}
-		canvas = GetComponent<Canvas>();
-	}
 
 	/// <summary>
 	/// Opens the window. message is what the buttons share; the callbacks get the outcome and
@@ -40,14 +21,13 @@ public class SharingUI : MonoBehaviour
 	/// </summary>
 	public void Show(string title, string facebookText, string twitterText, string message, FacebookDelegate<IShareResult> onFacebook, PostTweetCallback onTwitter)
 	{
-		window.SetActive(true);
 		titleText.text = title;
 		this.facebookText.text = facebookText;
 		this.twitterText.text = twitterText;
 		this.message = message;
 		this.onFacebook = onFacebook;
 		this.onTwitter = onTwitter;
-		UIManager.SetToFront(canvas);
+		Open();
 	}
 
 	/// <summary>
@@ -64,11 +44,5 @@ public class SharingUI : MonoBehaviour
 	{
 		API.PostTweet(message, onTwitter);
 		Close();
-	}
-
-	public void Close()
-	{
-		window.SetActive(false);
-		UIManager.Remove(canvas);
 	}
 }
