@@ -38,7 +38,7 @@ public class AchievementPanel : MonoBehaviour,IPointerClickHandler
 				// Если достижение без уровней с вычислением по формуле или имеет уровни и способ вычисления - ручной
 				// И текущий уровень не последний
 				if ((ach.repeated && ach.calculatingMethod == Achievement.CalculatingMethod.FUNCTION)
-					|| (ach.calculatingMethod == Achievement.CalculatingMethod.MANUAL && ach.currentLevel < ach.achLevels.Count)) {
+					|| (ach.calculatingMethod == Achievement.CalculatingMethod.MANUAL && ach.currentLevel < ach.achLevels.Count - 1)) {
 							// The reward flag is cleared again and the level is advanced, so the
 							// next level's reward can be claimed. A non-repeating achievement on
 							// its last level stays claimed.

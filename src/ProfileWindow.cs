@@ -41,9 +41,9 @@ public class ProfileWindow : MonoBehaviour
             playerGoldField.text = AchievementsManager.CurrentGold.ToString();
         }
 
-		// The bar's fill is the experience above the current level's floor, divided by the whole
-		// next threshold and not by the gap between them.
-		playerXPBar.fillAmount = (float)(AchievementsManager.CurrentXP-AchievementsManager.CurrentXPFloor) / (float)AchievementsManager.XPToNextLevel;
+		// The bar's fill is the experience above the current level's floor, divided by the gap up to
+		// the next threshold.
+		playerXPBar.fillAmount = (float)(AchievementsManager.CurrentXP-AchievementsManager.CurrentXPFloor) / (float)(AchievementsManager.XPToNextLevel-AchievementsManager.CurrentXPFloor);
 
         playerNameField.text = AppInfo.Instance.PlayerName;
 
