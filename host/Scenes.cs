@@ -87,13 +87,13 @@ public static class Scenes
 		return New(name, null, 0, 0, typeof(RectTransform), typeof(Canvas));
 	}
 
-	static Camera Cam()
+	static Camera Cam(float size)
 	{
 		Camera c = New("Main Camera", null, 0, 0, typeof(Camera)).GetComponent<Camera>();
 		c.tag = "MainCamera";
 		c.transform.position = new Vector3(0, 0, -10);
 		c.orthographic = true;
-		c.orthographicSize = 5;
+		c.orthographicSize = size;
 		return c;
 	}
 
@@ -238,7 +238,8 @@ public static class Scenes
 		shop.window = Off(Box("ShopWindow", shop.transform, 640, 360, 800, 400).gameObject);
 		Btn("ShopClose", shop.window.transform, shop.Close, 350, 170);
 
-		Cam();
+		// A sprite pixel at scale 1 is a design pixel on screen (100 pixels a unit), as MSlider's drag expects.
+		Cam(Screen.height / 200f);
 		GameObject back = New("Backdrop", null, 0, 0, typeof(SpriteRenderer), typeof(MSprite));
 		back.GetComponent<SpriteRenderer>().sprite = Spr("Backdrop");
 		back.AddComponent<MApplication>().designSize = new Vector2(1280, 720);
@@ -430,7 +431,7 @@ public static class Scenes
 	static void Battle()
 	{
 		Prefabs();
-		SmoothFollow follow = Cam().gameObject.AddComponent<SmoothFollow>();
+		SmoothFollow follow = Cam(5).gameObject.AddComponent<SmoothFollow>();
 		follow.leftBottomArenaPoint = New("ArenaLeftBottom", null, -20, -3).transform;
 		follow.rightTopArenaPoint = New("ArenaRightTop", null, 20, 15).transform;
 		follow.height = 1;
