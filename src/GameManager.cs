@@ -329,6 +329,10 @@ public class GameManager : MonoBehaviour {
 
 	GameObject GetRandomWorm()
 	{
+		CheckWin();
+		if(gameEnded)
+			return null;
+
 		GameObject turnWorm = null;
 
 		switch(turnOwner)
@@ -338,7 +342,7 @@ public class GameManager : MonoBehaviour {
 			turnWorm = teamBot[turnBotWormID];
 			break;
 		case Owner.player:
-			turnPlayerWormID = Random.Range(0, teamBot.Count);
+			turnPlayerWormID = Random.Range(0, teamPlayer.Count);
 			turnWorm = teamPlayer[turnPlayerWormID];
 			break;
 		}
