@@ -526,7 +526,6 @@ public static class Scenes
 		ws.win = Clip("win");
 		ws.lose = Clip("lose");
 		Tutorial tutorial = New("Tutorial").AddComponent<Tutorial>();
-		tutorial.gameObject.AddComponent<Aiming>().tutorial = tutorial;
 
 		Transform ui = CanvasRoot("BattleCanvas").transform;
 		PreparingEffectManager prep = New("PreparingEffect", null, 0, 0, typeof(SpriteRenderer)).AddComponent<PreparingEffectManager>();
@@ -545,6 +544,8 @@ public static class Scenes
 		Ui<Image>("WeaponImage", ui, 1180, 200).gameObject.AddComponent<WeaponImage>();
 		GameObject fire = Btn("FireButton", ui, gm.ChangeState, 1180, 80, 150, 150);
 		gm.changeStateButtonHightlighted = Off(Ui<Image>("FireButtonOn", fire.transform).gameObject);
+		// Shown only while aiming, so the tutorial's aiming step waits for the fire button.
+		gm.changeStateButtonHightlighted.AddComponent<Aiming>().tutorial = tutorial;
 		gm.changeStateButtonUnhightlighted = Ui<Image>("FireButtonOff", fire.transform).gameObject;
 
 		GameMenu menu = New("GameMenu").AddComponent<GameMenu>();
