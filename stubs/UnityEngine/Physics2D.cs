@@ -100,12 +100,11 @@ namespace UnityEngine
 	}
 
 	/// <summary>
-	/// Pushes the bodies inside its object's collider, on the layers of colliderMask, along forceAngle.
+	/// Pushes the bodies inside its object's collider, on the layers of colliderMask, along x.
 	/// </summary>
 	public class AreaEffector2D : Behaviour
 	{
 		public float forceMagnitude;
-		public float forceAngle;
 		public int colliderMask = -1;
 	}
 
@@ -133,9 +132,8 @@ namespace UnityEngine
 				foreach (AreaEffector2D area in Engine.All<AreaEffector2D>())
 				{
 					Collider2D shape = area.GetComponent<Collider2D>();
-					float angle = area.forceAngle * Mathf.PI / 180;
 					if (shape != null && (area.colliderMask & 1 << body.gameObject.layer) != 0 && own.Any(c => c != shape && c.Overlaps(shape)))
-						f += new Vector2(Mathf.Cos(angle), Mathf.Sin(angle)) * area.forceMagnitude;
+						f += new Vector2(area.forceMagnitude, 0);
 				}
 				body.velocity += (gravity * body.gravityScale + f / body.mass) * dt;
 				body.transform.position += (Vector3)(body.velocity * dt);

@@ -16,15 +16,12 @@ namespace UnityEngine
 		internal static double now;
 
 		public static float deltaTime { get; private set; }
-		public static float unscaledDeltaTime { get; private set; }
-		public static float time { get { return (float)now; } }
 		public static int frameCount { get; private set; }
 		public static float timeScale { get { return scale; } set { scale = Math.Max(0, value); } }
 
 		internal static void Advance(float seconds)
 		{
 			frameCount++;
-			unscaledDeltaTime = seconds;
 			deltaTime = seconds * scale;
 			now += deltaTime;
 		}
@@ -70,9 +67,7 @@ namespace UnityEngine
 	public enum KeyCode
 	{
 		None,
-		Return,
-		Escape,
-		Space
+		Escape
 	}
 
 	public struct Touch
@@ -100,7 +95,6 @@ namespace UnityEngine
 		public static bool GetMouseButtonDown(int button) { return held[button] && !wasHeld[button]; }
 		public static bool GetMouseButtonUp(int button) { return !held[button] && wasHeld[button]; }
 		public static Touch GetTouch(int index) { return new Touch { fingerId = index, position = fingers[index] }; }
-		public static bool GetKey(KeyCode key) { return keysHeld.Contains(key); }
 		public static bool GetKeyDown(KeyCode key) { return keysDown.Contains(key); }
 		public static bool GetKeyUp(KeyCode key) { return keysUp.Contains(key); }
 
@@ -191,8 +185,7 @@ namespace UnityEngine
 	public enum RuntimePlatform
 	{
 		LinuxPlayer,
-		Android,
-		IPhonePlayer
+		Android
 	}
 
 	public static class Application
@@ -266,13 +259,6 @@ namespace UnityEngine
 		public static void SetInt(string key, int value) { Set(Data.ints, key, value); }
 		public static void SetFloat(string key, float value) { Set(Data.floats, key, value); }
 		public static void SetString(string key, string value) { Set(Data.strings, key, value); }
-		public static bool HasKey(string key) { return Data.ints.ContainsKey(key) || Data.floats.ContainsKey(key) || Data.strings.ContainsKey(key); }
-
-		public static void DeleteAll()
-		{
-			store = new Store();
-			Save();
-		}
 
 		public static void Save()
 		{

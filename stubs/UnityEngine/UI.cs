@@ -31,8 +31,6 @@ namespace UnityEngine.Events
 		List<UnityAction> calls = new List<UnityAction>();
 
 		public void AddListener(UnityAction call) { calls.Add(call); }
-		public void RemoveListener(UnityAction call) { calls.Remove(call); }
-		public void RemoveAllListeners() { calls.Clear(); }
 
 		public void Invoke()
 		{
@@ -53,8 +51,6 @@ namespace UnityEngine.Events
 		List<UnityAction<T0>> calls = new List<UnityAction<T0>>();
 
 		public void AddListener(UnityAction<T0> call) { calls.Add(call); }
-		public void RemoveListener(UnityAction<T0> call) { calls.Remove(call); }
-		public void RemoveAllListeners() { calls.Clear(); }
 
 		public void Invoke(T0 arg0)
 		{
@@ -92,15 +88,14 @@ namespace UnityEngine.UI
 	}
 
 	/// <summary>
-	/// The value is kept between minValue and maxValue.
+	/// The value is kept between 0 and maxValue.
 	/// </summary>
 	public class Slider : MonoBehaviour
 	{
-		float min, max = 1, current;
+		float max = 1, current;
 
-		public float minValue { get { return min; } set { min = value; this.value = current; } }
 		public float maxValue { get { return max; } set { max = value; this.value = current; } }
-		public float value { get { return current; } set { current = Mathf.Clamp(value, min, max); } }
+		public float value { get { return current; } set { current = Mathf.Clamp(value, 0, max); } }
 	}
 
 	public class Button : MonoBehaviour
@@ -130,14 +125,9 @@ namespace UnityEngine.EventSystems
 	{
 	}
 
-	public class BaseEventData
+	public class PointerEventData
 	{
-		public BaseEventData(EventSystem eventSystem) { }
-	}
-
-	public class PointerEventData : BaseEventData
-	{
-		public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
+		public PointerEventData(EventSystem eventSystem) { }
 	}
 
 	public interface IEventSystemHandler
