@@ -313,8 +313,12 @@ public class BattleTests
 		Assert.Equal(50, AchievementsManager.CurrentGold);
 		Assert.Equal(1, AchievementsManager.GetAchievementByID("1").CurrentProgress);
 		Assert.True(AchievementsManager.CurrentXP >= 10);
-		Play.Do("press MenuButton", "wait 1");
+		Play.Do("wait 2", "press MenuButton", "wait 1");
 		Assert.NotNull(Play.Find("Chest0"));
+		// The next battle waits for its own preparing time.
+		Play.Do("press BattleButton", "wait 5");
+		Assert.NotNull(GameManager.Instance);
+		Assert.False(GameManager.ready);
 	}
 
 	[Fact]
