@@ -31,10 +31,12 @@ public class GameMenu : MonoBehaviour
 			stars[i].SetActive(i < mark);
 		}
 		AchievementsManager.AddGold(gold);
+		AppInfo.Instance.Pause = true;
 	}
 
 	public void MenuButton()
 	{
+		AppInfo.Instance.Pause = false;
 		LevelLoader.Instance.LoadLevel("Menu");
 	}
 }

@@ -293,6 +293,15 @@ public class BattleTests
 		Assert.Null(Play.Find("TimerText"));
 	}
 
+	/// <summary>The battle stops behind the result panel: no turn goes on and nothing throws.</summary>
+	static void StaysStill()
+	{
+		float time = Game.turnTime;
+		Play.Do("wait 5");
+		Assert.Equal(time, Game.turnTime);
+		Assert.False(Play.Logged("Exception"));
+	}
+
 	[Fact]
 	public void WinPaysOutAndLeavesAChest()
 	{
@@ -313,7 +322,8 @@ public class BattleTests
 		Assert.Equal(50, AchievementsManager.CurrentGold);
 		Assert.Equal(1, AchievementsManager.GetAchievementByID("1").CurrentProgress);
 		Assert.True(AchievementsManager.CurrentXP >= 10);
-		Play.Do("wait 2", "press MenuButton", "wait 1");
+		StaysStill();
+		Play.Do("press MenuButton", "wait 1");
 		Assert.NotNull(Play.Find("Chest0"));
 		// The next battle waits for its own preparing time.
 		Play.Do("press BattleButton", "wait 5");
@@ -338,6 +348,7 @@ public class BattleTests
 		Assert.Null(Play.Find("Star0"));
 		Assert.Equal(0, PlayerPrefs.GetInt(GameInfo.path + "rating"));
 		Assert.Equal(0, PlayerPrefs.GetInt(GameInfo.path + "winStreak"));
+		StaysStill();
 		Play.Do("press MenuButton", "wait 1");
 		Assert.Null(Play.Find("Chest0"));
 	}
