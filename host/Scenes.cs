@@ -413,7 +413,7 @@ public static class Scenes
 			w.wormID = i;
 			w.baseHP = 100;
 			w.hpPerLevel = 20;
-			w.forcePerFrame = 0.02f;
+			w.forcePerFrame = 0.01f;
 			w.maxForce = 1;
 			w.owner = owner;
 			w.bulletStart = New("BulletStart", go.transform, 0.5f, 0.5f).transform;
@@ -509,8 +509,9 @@ public static class Scenes
 			w.bullet = bullets[i];
 			w.baseDamage = 20 + 5 * i;
 			w.damageMultiplier = 0.2f;
-			// Force 1 at 45 degrees carries a bullet past the far side of the arena.
-			w.weaponPower = 30;
+			// The bot aims low, along the line to its target: at force 1 it reaches the farthest
+			// spawn points within its angle error, even against the strongest wind.
+			w.weaponPower = 60;
 		}
 		gm.playerWorms = Worms("PlayerWorm", GameManager.Owner.player);
 		gm.botWorms = Worms("BotWorm", GameManager.Owner.bot);

@@ -135,7 +135,7 @@ public class BattleTests
 		Assert.NotNull(Play.Find("FireButtonOn"));
 		// Up and to the left of the worm, which faces right.
 		Play.Do("down 440 450", "wait 0.25");
-		Assert.InRange(Play.Get<Image>("ForceImage").fillAmount, 0.2f, 0.4f);
+		Assert.InRange(Play.Get<Image>("ForceImage").fillAmount, 0.1f, 0.2f);
 		Assert.True(worm.transform.localScale.x < 0);
 		Play.Do("up 440 450");
 		GameObject bullet = Play.Find("SlingshotBullet");
@@ -191,11 +191,13 @@ public class BattleTests
 	[Fact]
 	public void BotShootsAtThePlayerWithinItsTurn()
 	{
-		Battle(35);
+		// Seed 2: the bot at x 13, the player's worm at x -13, the farthest spawn points; the
+		// strongest wind blows against the shot.
+		Battle(2);
 		Assert.Equal(GameManager.Owner.bot, GameManager.turnOwner);
+		Game.windArea.forceMagnitude = 3;
 		Play.Do("wait 5");
 		Assert.Contains("slingshotFire", AudioSource.played);
-		Assert.Equal(100, Worm("PlayerWorm0").currentHP);
 		Assert.Equal(GameManager.Owner.player, GameManager.turnOwner);
 		Assert.Equal(2, Game.turnNumber);
 	}
