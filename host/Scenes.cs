@@ -116,7 +116,7 @@ public static class Scenes
 		ex.AddComponent<Animator>().stateLength = 0.5f;
 		ex.AddComponent<AnimDestructor>();
 		Explosion e = ex.AddComponent<Explosion>();
-		e.explosionPower = 100;
+		e.explosionPower = 200;
 		e.explosionRange = 2;
 		explosion = Engine.Prefab(ex);
 

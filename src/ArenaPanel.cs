@@ -104,9 +104,7 @@ public class ArenaPanel : MonoBehaviour
         // refresh even if the state does not change.
         arenaLockingPanel.SetActive(true);
         arenaLockingPanel.SetActive(false);
-        // Unlocking is checked against CurrentXP here, while ChooseLastAvailableArena uses
-        // GameInfo.rating.
-        if (AchievementsManager.CurrentXP < ratingNeeded[currentArenaID])
+        if (GameInfo.rating < ratingNeeded[currentArenaID])
         {
             arenaLockingPanel.SetActive(true);
         } else

@@ -32,8 +32,8 @@ public class DamageCanvas : MonoBehaviour {
 
             transform.position = new Vector3(transform.position.x, transform.position.y + Time.deltaTime * movespeed, transform.position.z);
             lifeTime -= Time.deltaTime;
-            // Alpha goes from 0 toward 1 as lifeTime falls, since Lerp(1,0,t) is 1 - t.
-            damageText.color = new Color(damageText.color.r, damageText.color.g, damageText.color.b, Mathf.Lerp(1, 0, lifeTime / baseLifeTime));
+            // Alpha falls from 1 to 0 with lifeTime.
+            damageText.color = new Color(damageText.color.r, damageText.color.g, damageText.color.b, Mathf.Lerp(0, 1, lifeTime / baseLifeTime));
             yield return new WaitForSeconds(Time.deltaTime);
         }
         Destroy(gameObject);

@@ -24,13 +24,12 @@ public class Explosion : MonoBehaviour {
             if (nearB.gameObject.CompareTag("Worm"))
             {
                 Vector2 distanceVector = new Vector2(nearB.transform.position.x, nearB.transform.position.y) - explosionPosition;
-                // Push grows with distance times (1 - d/range), so it is 0 at the centre and at
-                // the edge and peaks at half the range.
-                Vector2 effect = distanceVector * explosionPower * (1 - distanceVector.magnitude / explosionRange);
+                // Push points away from the centre and falls off as (1 - d/range), so it is
+                // strongest at the centre and 0 at the edge.
+                Vector2 effect = distanceVector.normalized * explosionPower * (1 - distanceVector.magnitude / explosionRange);
                 nearB.attachedRigidbody.AddForce(effect);
-                // Damage follows the same curve: at half range it is damage × d × 0.5, so it
-                // scales with distance rather than falling off.
-                nearB.GetComponent<Worm>().TakeDamage((distanceVector * damage * (1 - distanceVector.magnitude / explosionRange)).magnitude);
+                // Damage falls off in the same way: at half range it is damage × 0.5.
+                nearB.GetComponent<Worm>().TakeDamage(damage * (1 - distanceVector.magnitude / explosionRange));
             }
         }
     }

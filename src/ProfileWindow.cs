@@ -42,8 +42,8 @@ public class ProfileWindow : MonoBehaviour
         }
 
 		// The bar's fill is the experience above the current level's floor, divided by the gap up to
-		// the next threshold.
-		playerXPBar.fillAmount = (float)(AchievementsManager.CurrentXP-AchievementsManager.CurrentXPFloor) / (float)(AchievementsManager.XPToNextLevel-AchievementsManager.CurrentXPFloor);
+		// the next threshold; at the last level there is no gap and the bar is full.
+		playerXPBar.fillAmount = AchievementsManager.XPToNextLevel == AchievementsManager.CurrentXPFloor ? 1 : (float)(AchievementsManager.CurrentXP-AchievementsManager.CurrentXPFloor) / (float)(AchievementsManager.XPToNextLevel-AchievementsManager.CurrentXPFloor);
 
         playerNameField.text = AppInfo.Instance.PlayerName;
 

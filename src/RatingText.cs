@@ -9,7 +9,7 @@ public class RatingText : MonoBehaviour {
 	}
 	
 	void Update () {
-        // Refreshed every frame, so it stays in step with any XP change.
-        ratingText.text = AchievementsManager.CurrentXP.ToString();
+        // Refreshed every frame, so it stays in step with any rating change.
+        ratingText.text = GameInfo.rating.ToString();
 	}
 }

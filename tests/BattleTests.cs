@@ -67,10 +67,9 @@ public class BattleTests
 	[Fact]
 	public void SetupShowsTheChosenArenaNamesAndArrow()
 	{
-		// The menu offers the last arena the rating and XP reach.
+		// The menu offers the last arena the rating reaches.
 		Save(1, false);
 		PlayerPrefs.SetInt(GameInfo.path + "rating", 100);
-		PlayerPrefs.SetInt("PlayerXP", 100);
 		Fight();
 		Assert.NotNull(Play.Find("Arena1"));
 		Assert.Null(Play.Find("Arena0"));
@@ -162,7 +161,10 @@ public class BattleTests
 	{
 		Battle(3);
 		Play.Do(hit);
-		Play.Do("wait 1.5");
+		Until(() => Play.Find("DamageText"));
+		Play.Do("wait 0.1");
+		// The number starts opaque and fades out.
+		Assert.InRange(Play.Get<Text>("DamageText").color.a, 0.8f, 1);
 		Assert.Equal(100, Worm("BotWorm0").currentHP);
 		Assert.Equal("-20", Play.Text("DamageText"));
 		Assert.Equal(100, Play.Get<Slider>("BotWorm0HP").value);
@@ -176,7 +178,8 @@ public class BattleTests
 		Play.Do(hit);
 		Play.Do("wait 1.5");
 		Assert.Equal(new[] { "rocketFire", "explosion" }, AudioSource.played.Take(2));
-		Assert.InRange(Worm("BotWorm0").currentHP, 100, 119);
+		// A direct hit takes most of the rocket's 35.
+		Assert.InRange(Worm("BotWorm0").currentHP, 85, 99);
 
 		// A grenade dropped by the worm's side goes off on its timer.
 		Battle(3, 4);
@@ -185,7 +188,9 @@ public class BattleTests
 		Assert.Equal(120, Worm("PlayerWorm0").currentHP);
 		Play.Do("wait 3");
 		Assert.Null(Play.Find("GrenadeLauncherBullet"));
-		Assert.InRange(Worm("PlayerWorm0").currentHP, 100, 119);
+		Assert.InRange(Worm("PlayerWorm0").currentHP, 80, 99);
+		// Pushed away from the grenade on its right, and kept on the ground.
+		Assert.InRange(Worm("PlayerWorm0").transform.position.x, 4, 4.7f);
 	}
 
 	[Fact]

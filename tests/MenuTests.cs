@@ -114,7 +114,11 @@ public class MenuTests
 	[Fact]
 	public void LockedArenaBlocksTheBattleButton()
 	{
-		Play.Menu();
+		// The rating unlocks, not the XP.
+		Play.Fresh();
+		PlayerPrefs.SetInt("PlayerXP", 140);
+		SaveInt("rating", 40);
+		Play.Load("Menu");
 		Play.Do("press ArenaNext", "press BattleButton");
 		Assert.Equal("Arena1", SpriteOf("ArenaImage"));
 		Assert.Equal("You need 100 rating.", Play.Text("RatingLockingText"));
@@ -213,7 +217,8 @@ public class MenuTests
 	{
 		Play.Fresh();
 		PlayerPrefs.SetInt("PlayerGold", 123);
-		PlayerPrefs.SetInt("PlayerXP", 45);
+		PlayerPrefs.SetInt("PlayerXP", 140);
+		SaveInt("rating", 45);
 		Save("wormLevels", "[4]");
 		Save("weaponLevels", "{\"0\":3}");
 		SaveInt("theme", 1);
@@ -386,7 +391,6 @@ public class MenuTests
 	public void BattleTakesTheArenaAndChosenWeaponsSkippingEmptySlots()
 	{
 		Play.Fresh();
-		PlayerPrefs.SetInt("PlayerXP", 100);
 		SaveInt("rating", 100);
 		Save("wormLevels", "[1,1,1]");
 		Save("wormExp", "[0,0,0]");

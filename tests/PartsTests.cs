@@ -163,6 +163,11 @@ public class PartsTests
 		Play.Do("press ProfileButton");
 		Assert.Null(Play.Find("ClaimReward"));
 		Assert.Equal(500f / 700, Play.Get<Image>("PlayerXP").fillAmount, 3);
+		// At the last level there is no gap left: the bar is full.
+		Play.Do("press ProfileClose");
+		AchievementsManager.AddXP(1000000);
+		Play.Do("press ProfileButton");
+		Assert.Equal(1, Play.Get<Image>("PlayerXP").fillAmount);
 	}
 
 	[Fact]
