@@ -24,6 +24,9 @@ public class Explosion : MonoBehaviour {
             if (nearB.gameObject.CompareTag("Worm"))
             {
                 Vector2 distanceVector = new Vector2(nearB.transform.position.x, nearB.transform.position.y) - explosionPosition;
+                // The box can touch the circle while the centre lies beyond it: no effect there.
+                if (distanceVector.magnitude > explosionRange)
+                    continue;
                 // Push points away from the centre and falls off as (1 - d/range), so it is
                 // strongest at the centre and 0 at the edge.
                 Vector2 effect = distanceVector.normalized * explosionPower * (1 - distanceVector.magnitude / explosionRange);

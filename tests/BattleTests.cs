@@ -181,8 +181,17 @@ public class BattleTests
 		// A direct hit takes most of the rocket's 35.
 		Assert.InRange(Worm("BotWorm0").currentHP, 85, 99);
 
-		// A grenade dropped by the worm's side goes off on its timer.
+		// A blast whose circle touches the worm's box, its centre out of range, leaves it be.
 		Battle(3, 4);
+		Worm worm = Worm("PlayerWorm0");
+		Vector3 at = worm.transform.position;
+		GameObject blast = (GameObject)UnityEngine.Object.Instantiate(worm.deathExplosion, at + new Vector3(2.2f, 0, 0), Quaternion.identity);
+		blast.GetComponent<Explosion>().damage = 20;
+		Play.Do("wait 0.5");
+		Assert.Equal(120, worm.currentHP);
+		Assert.Equal(at.x, worm.transform.position.x, 3);
+
+		// A grenade dropped by the worm's side goes off on its timer.
 		Play.Do("press FireButton", "wait 0.3", "down 700 300", "up 700 300", "wait 0.5");
 		Assert.Equal("2.5s", Play.Text("GrenadeTimer"));
 		Assert.Equal(120, Worm("PlayerWorm0").currentHP);
