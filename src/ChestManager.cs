@@ -200,12 +200,12 @@ public class ChestManager : MonoBehaviour {
         SaveOpeningChestID();
         chestStages[chestID] = ChestStage.opening;
         SaveChests();
-        // Time is stored as seconds since the start of the current year as a float; a timer
-        // running past New Year gets the wrong remaining time.
+        // Time is stored as seconds since the start of the current year as a float;
+        // UpdateTimeRemaining reads a start later in the year than now as last year's.
         int curYear = DateTime.Now.Year;
         DateTime referenceDate = new DateTime(curYear, 1, 1);
         startOpeningTime = (float)DateTime.Now.Subtract(referenceDate).TotalSeconds;
-        AddNotification(chestID);
+        AddNotification(chestID, timeToOpen);
         SaveStartOpeningTime();
         SaveOpeningChestID();
         CalculateTimeRamaining(timeToOpen);
@@ -230,7 +230,11 @@ public class ChestManager : MonoBehaviour {
     {
         // Recomputed from the stored start every frame, so the timer keeps running while the app
         // is closed.
-        remainingTimeToOpen = startOpeningTime + timeToOpenChest - (float)(DateTime.Now.Subtract(new DateTime(DateTime.Now.Year, 1, 1))).TotalSeconds;
+        DateTime newYear = new DateTime(DateTime.Now.Year, 1, 1);
+        float now = (float)DateTime.Now.Subtract(newYear).TotalSeconds;
+        // A start later in the year than now began last year, so it counts from before New Year.
+        float start = startOpeningTime > now ? startOpeningTime - (float)newYear.Subtract(newYear.AddYears(-1)).TotalSeconds : startOpeningTime;
+        remainingTimeToOpen = start + timeToOpenChest - now;
     }
 
     public void ShowSpeedUpPanel()
@@ -238,22 +242,24 @@ public class ChestManager : MonoBehaviour {
         SharingUI.Instance.Show("Open faster?", "-50%", "-50%", "Nice game", delegate (Facebook.Unity.IShareResult result)
         {
             // Sharing on either network moves the start back by half the remaining time, e.g. 2 h
-            // left becomes 1 h.
+            // left becomes 1 h, and sends the reminder again at the time now left.
             startOpeningTime -= remainingTimeToOpen / 2;
             SaveStartOpeningTime();
+            AddNotification(openingChestID, remainingTimeToOpen / 2);
         }, delegate (bool success)
         {
             startOpeningTime -= remainingTimeToOpen / 2;
             SaveStartOpeningTime();
+            AddNotification(openingChestID, remainingTimeToOpen / 2);
         });
     }
 
-    void AddNotification(int notificationID)
+    void AddNotification(int notificationID, float timeToOpen)
     {
         if (Application.platform == RuntimePlatform.Android)
         {
-            // Uses id chestID+1; the delay is always the full open time, even after a speed-up.
-            LocalNotification.SendNotification(notificationID + 1, TimeSpan.FromSeconds(timeToOpenChest), "", "Your box is opened");
+            // Uses id chestID+1, so a speed-up replaces the reminder sent at the start.
+            LocalNotification.SendNotification(notificationID + 1, TimeSpan.FromSeconds(timeToOpen), "", "Your box is opened");
         }
     }
 }

@@ -25,6 +25,7 @@ public class PanelManager : MonoBehaviour
     private Vector3 scale;
     private Vector3 touchPosition;
     private bool isMoving;
+    private bool swiped;
     /// <summary>
     /// Horizontal mouse distance in pixels a drag must exceed before it switches panels.
     /// </summary>
@@ -67,17 +68,19 @@ public class PanelManager : MonoBehaviour
         if (Input.GetMouseButtonDown(0))
         {
             touchPosition = Input.mousePosition;
+            swiped = false;
         }
-        if (Input.GetMouseButton(0))
+        if (Input.GetMouseButton(0) && !swiped)
         {
-            // touchPosition is not reset after a switch, so a held drag switches again once the
-            // current tween ends and isMoving clears.
+            // One drag switches once; a drag made while a panel moves switches when it stops.
             if(Input.mousePosition.x - touchPosition.x < -epsilon)
             {
+                swiped = !isMoving;
                 ChangePanelForward();
             }   
             if (Input.mousePosition.x - touchPosition.x > epsilon)
             {
+                swiped = !isMoving;
                 ChangePanelBack();
             }
             

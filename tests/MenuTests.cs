@@ -109,6 +109,10 @@ public class MenuTests
 		Play.Do("press PanelBack", "wait 0.5");
 		Assert.Equal(PanelManager.MenuStates.team, panels.menuState);
 		Assert.Equal(640, Play.Find("TeamPanel").transform.position.x, 1);
+
+		// A swipe held past the tween still switches once.
+		Play.Do("down 900 360", "move 700 360", "wait 0.7", "up 700 360", "wait 0.5");
+		Assert.Equal(PanelManager.MenuStates.arena, panels.menuState);
 	}
 
 	[Fact]
@@ -247,6 +251,9 @@ public class MenuTests
 
 		Play.Do("press Chest0");
 		Assert.True(Play.Logged("in 03:00:00:  | Your box is opened"));
+		// A speed-up sends it again, under the same id, at the time now left.
+		Play.Do("press FacebookButton");
+		Assert.Contains(Debug.logs, line => line.StartsWith("LocalNotification 1 in 01:") && line.EndsWith("Your box is opened"));
 	}
 
 	[Fact]
@@ -369,6 +376,14 @@ public class MenuTests
 		// The new worm can take the new weapon.
 		Play.Do("press RewardBack", "press NextWeapon1", "press NextWeapon1");
 		Assert.Equal(weapon, TeamPanel.Instance.chosenWeapons[1]);
+
+		// A start at 23:00 on 31 December was saved as last year's time of year.
+		DateTime newYear = new DateTime(DateTime.Now.Year, 1, 1);
+		SaveInt("chestStage0", 2);
+		SaveInt("OpeningChestID", 0);
+		PlayerPrefs.SetFloat(GameInfo.path + "startOpeningTime", (float)newYear.AddHours(-1).Subtract(newYear.AddYears(-1)).TotalSeconds);
+		Play.Load("Menu");
+		Assert.InRange(ChestManager.remainingTimeToOpen, 7190 - Now(), 7210 - Now());
 	}
 
 	[Fact]
