@@ -11,9 +11,9 @@ public class JSONSerialiser {
     public JSONSerialiser(string filename)
     {
 
-        // Save writes under Assets/Resources so that Load can later find the file by name through
-        // Resources.Load.
-        path = Application.dataPath + "/Resources/";
+        // Save writes under persistentDataPath, the folder a built player can write to; Load reads
+        // the saved file there first, else the one shipped in Resources.
+        path = Application.persistentDataPath + "/";
         path += filename;
         this.filename = filename;
 
@@ -25,6 +25,7 @@ public class JSONSerialiser {
         string jsonstring = MiniJSON.Json.Serialize(data);
 
         string filePath = path + ".json";
+        Directory.CreateDirectory(Path.GetDirectoryName(filePath));
 
         using (System.IO.StreamWriter writer = new StreamWriter(filePath,false,Encoding.UTF8))
         {
@@ -36,7 +37,7 @@ public class JSONSerialiser {
     {
         T inst;
         // Load uses the bare name without ".json", the extension that Save appends.
-        TextAsset jsonfile = Resources.Load<TextAsset>(filename);
+        TextAsset jsonfile = File.Exists(path + ".json") ? new TextAsset(File.ReadAllText(path + ".json")) : Resources.Load<TextAsset>(filename);
 
         if (jsonfile == null)
         {

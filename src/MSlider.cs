@@ -14,6 +14,8 @@ public class MSlider : MUIComponent {
     private float fillWidth;
     private float fillHeight;
     private float _value;
+    // The last sprite cut here; the one set in the editor is never destroyed.
+    private Sprite cut;
 
     protected override void OnInit () {
 		base.OnInit();
@@ -39,9 +41,10 @@ public class MSlider : MUIComponent {
             // Width is kept at least one pixel because a zero-width rect cannot make a sprite; for
             // example value 0.25 on a 200 px fill gives a 50 px rect.
             Rect rect = new Rect(0, 0, Mathf.Max(1, _value * fillWidth), fillHeight);
-            // The pivot x of 0.5/value keeps the fill's left edge fixed as it shrinks; with value
-            // 0.25 the pivot is 2, one full fill width right of the rect.
-            fill.sprite = Sprite.Create(fill.sprite.texture, rect, new Vector2(_value > 0 ? 0.5f / _value : 0, 0.5f));
+            // A pivot x of half the fill width over the rect width keeps the fill's left edge fixed as it
+            // shrinks; with value 0.25 the pivot is 2, one full fill width right of the rect.
+            Destroy(cut);
+            fill.sprite = cut = Sprite.Create(fill.sprite.texture, rect, new Vector2(fillWidth * 0.5f / rect.width, 0.5f));
         }
     }
 
@@ -59,7 +62,8 @@ public class MSlider : MUIComponent {
             _value = Mathf.Max(0, Mathf.Min(1, genSize / fillWidth));
 
             Rect rect = new Rect(0, 0, genSize, fillHeight);
-            fill.sprite = Sprite.Create(fill.sprite.texture, rect, new Vector2(sideWidth / genSize, 0.5f));
+            Destroy(cut);
+            fill.sprite = cut = Sprite.Create(fill.sprite.texture, rect, new Vector2(sideWidth / genSize, 0.5f));
 
             if (onUpdate != null) onUpdate(this);
         }

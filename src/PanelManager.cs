@@ -123,7 +123,7 @@ public class PanelManager : MonoBehaviour
             ActivePanel().transform.localScale = buttonPanelSize;
             ActivePanel().SetActive(true);
             LeanTween.move(ActivePanel(), mainPanel, timeToMovePanel);
-            LeanTween.scale(ActivePanel(), new Vector2(1, 1), timeToMovePanel);
+            LeanTween.scale(ActivePanel(), new Vector3(1, 1, 1), timeToMovePanel);
         }        
     }
 
@@ -145,7 +145,7 @@ public class PanelManager : MonoBehaviour
             ActivePanel().transform.localScale = buttonPanelSize;
             ActivePanel().SetActive(true);
             LeanTween.move(ActivePanel(), mainPanel, timeToMovePanel);
-            LeanTween.scale(ActivePanel(), new Vector2(1, 1), timeToMovePanel);
+            LeanTween.scale(ActivePanel(), new Vector3(1, 1, 1), timeToMovePanel);
         }
     }
 

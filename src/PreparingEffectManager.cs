@@ -48,7 +48,7 @@ public class PreparingEffectManager : MonoBehaviour
     IEnumerator ShowTexts()
     {
 
-        yourNameText.text = string.Format(AppInfo.Instance.PlayerName + " " + XLocalization.Get("rating") + " {0}\n vs", GameInfo.rating);
+        yourNameText.text = string.Format("{0} {1} {2}\n vs", AppInfo.Instance.PlayerName, XLocalization.Get("rating"), GameInfo.rating);
         float height = yourNameText.gameObject.GetComponent<RectTransform>().rect.size.y / 2;
         // Random.Range on ints excludes its maximum, so the offset runs from -difference to
         // difference-1.

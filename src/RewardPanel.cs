@@ -24,7 +24,7 @@ public class RewardPanel : MonoBehaviour
     [HideInInspector]
     public Reward reward;
 
-    void Start()
+    void Awake()
     {
         // Index 4 is Reward.worm; the worm picture follows the chosen theme.
         rewardImages[4] = GameInfo.Instance.wormSprites[(int)GameInfo.wormTheme];

@@ -73,7 +73,7 @@ public class SmoothFollow : MonoBehaviour {
 			if (Input.GetMouseButtonDown (0))
 				initialTouchPosition0 = new Vector2 (Input.mousePosition.x, Input.mousePosition.y);
 
-			if(Input.GetMouseButtonDown(1))
+			if(Input.touchCount > 1 && Input.GetTouch(1).phase == TouchPhase.Began)
 				initialTouchPosition1 = Input.GetTouch (1).position;
 		
 			if(Input.touchCount > 1){

@@ -11,6 +11,7 @@ public class Tutorial : MonoBehaviour {
 	void Start () {
 		if (!GameInfo.tutorial) {
 			Destroy(this.gameObject);
+			return;
 		}
 		StartCoroutine(StartTutorial());
 	}

@@ -188,9 +188,12 @@ public class Worm : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Worms only leave their team list when destroyed, which also sets off their death explosion.
+	/// Worms only leave their team list when destroyed, which also sets off their death explosion. A worm
+	/// that goes with its scene as it unloads does neither.
 	/// </summary>
 	void OnDestroy(){
+		if (!gameObject.scene.isLoaded)
+			return;
 		GameObject go = (GameObject)Instantiate (deathExplosion, transform.position, Quaternion.identity);
 		go.GetComponent<Explosion> ().damage = deathDamage;
 

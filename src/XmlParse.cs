@@ -4,12 +4,15 @@ using System.Text;
 using System.Xml.Serialization;
 
 /// <summary>
-/// Saves and loads one file under Resources through XmlSerializer, as JSONSerialiser does for JSON.
+/// Saves one file under persistentDataPath and loads it, else the one shipped in Resources, through
+/// XmlSerializer, as JSONSerialiser does for JSON.
 /// </summary>
 public class XmlParse
 {
 
 	private string filename;
+
+	string FilePath { get { return Application.persistentDataPath + "/" + filename + ".xml"; } }
 
 	public XmlParse(string filename)
 	{
@@ -17,12 +20,13 @@ public class XmlParse
 	}
 
 	/// <summary>
-	/// Writes under Assets/Resources with ".xml" added, so that Load can later find the file by name.
+	/// Writes under persistentDataPath with ".xml" added, so that Load can later find the file by name.
 	/// No byte order mark: XmlSerializer rejects text that starts with one.
 	/// </summary>
 	public void Save<T>(T data)
 	{
-		using (StreamWriter writer = new StreamWriter(Application.dataPath + "/Resources/" + filename + ".xml", false, new UTF8Encoding(false)))
+		Directory.CreateDirectory(Path.GetDirectoryName(FilePath));
+		using (StreamWriter writer = new StreamWriter(FilePath, false, new UTF8Encoding(false)))
 		{
 			new XmlSerializer(typeof(T)).Serialize(writer, data);
 		}
@@ -30,7 +34,7 @@ public class XmlParse
 
 	public T Load<T>() where T : new()
 	{
-		TextAsset xmlfile = Resources.Load<TextAsset>(filename);
+		TextAsset xmlfile = File.Exists(FilePath) ? new TextAsset(File.ReadAllText(FilePath)) : Resources.Load<TextAsset>(filename);
 
 		if (xmlfile == null)
 		{

@@ -70,10 +70,11 @@ public class BattleTests
 		// The menu offers the last arena the rating reaches.
 		Save(1, false);
 		PlayerPrefs.SetInt(GameInfo.path + "rating", 100);
-		Fight();
+		// A name is shown as typed, braces too.
+		Fight("press ProfileButton", "type PlayerName Bob {1}", "press ProfileClose");
 		Assert.NotNull(Play.Find("Arena1"));
 		Assert.Null(Play.Find("Arena0"));
-		Assert.StartsWith("New Player rating 100", Play.Text("YourNameText"));
+		Assert.StartsWith("Bob {1} rating 100", Play.Text("YourNameText"));
 		Assert.EndsWith("vs", Play.Text("YourNameText"));
 		Assert.Matches(@"^\w.* rating \d+\.$", Play.Text("OpponentNameText"));
 		PointerArrow arrow = Engine.Objects.Select(g => g.GetComponent<PointerArrow>()).Single(a => a);
@@ -341,6 +342,8 @@ public class BattleTests
 		StaysStill();
 		Play.Do("press MenuButton", "wait 1");
 		Assert.NotNull(Play.Find("Chest0"));
+		// The surviving worm leaves with its scene: no death explosion.
+		Assert.False(Play.Logged("not cleaned up"));
 		// The next battle waits for its own preparing time.
 		Play.Do("press BattleButton", "wait 5");
 		Assert.NotNull(GameManager.Instance);

@@ -98,7 +98,8 @@ public class MenuTests
 		Assert.Equal(PanelManager.MenuStates.armory, panels.menuState);
 		Transform armory = Play.Find("ArmoryPanel").transform;
 		Assert.Equal(640, armory.position.x, 1);
-		Assert.Equal(1, armory.localScale.x, 2);
+		// Full size in depth too, or its clicks would miss.
+		Assert.Equal(new Vector3(1, 1, 1), armory.localScale);
 		Assert.Equal(100, Play.Find("ArenaPanel").transform.position.x, 1);
 
 		// Swiping left moves forward, wrapping from team to arena.
@@ -109,6 +110,7 @@ public class MenuTests
 		Play.Do("press PanelBack", "wait 0.5");
 		Assert.Equal(PanelManager.MenuStates.team, panels.menuState);
 		Assert.Equal(640, Play.Find("TeamPanel").transform.position.x, 1);
+		Assert.Equal(new Vector3(1, 1, 1), Play.Find("TeamPanel").transform.localScale);
 
 		// A swipe held past the tween still switches once.
 		Play.Do("down 900 360", "move 700 360", "wait 0.7", "up 700 360", "wait 0.5");

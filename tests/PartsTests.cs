@@ -174,8 +174,7 @@ public class PartsTests
 	public void SaveWritesTheXmlBack()
 	{
 		Play.Fresh();
-		string shipped = Application.dataPath;
-		Application.dataPath = TempData();
+		string shipped = File.ReadAllText(Path.Combine(Application.dataPath, "Resources", "xml", "ach.xml"));
 		try
 		{
 			AchievementsManager.LoadAchievements();
@@ -188,10 +187,12 @@ public class PartsTests
 			Assert.Equal(1500, AchievementsManager.achs[0].achLevels[2].gold);
 			Assert.Equal(Achievement.CalculatingMethod.FUNCTION, AchievementsManager.achs[1].calculatingMethod);
 			Assert.Equal(200, AchievementsManager.PlayerLevels[2]);
+			// Saved beside the progress; what ships stays as it is.
+			Assert.Equal(shipped, File.ReadAllText(Path.Combine(Application.dataPath, "Resources", "xml", "ach.xml")));
 		}
 		finally
 		{
-			Application.dataPath = shipped;
+			Play.Fresh();
 			AchievementsManager.LoadAchievements();
 		}
 	}
@@ -215,8 +216,10 @@ public class PartsTests
 	[Fact]
 	public void JSONSerialiserSavesAndLoadsThroughResources()
 	{
+		// A built player has no Resources/ folder to write to: saves go to persistentDataPath.
+		Play.Fresh();
 		string shipped = Application.dataPath;
-		Application.dataPath = TempData();
+		Application.dataPath = Path.Combine(Application.persistentDataPath, "player");
 		try
 		{
 			new JSONSerialiser("scores").Save(new Dictionary<string, object> { { "name", "Bob" }, { "rating", 120 } });
@@ -229,6 +232,8 @@ public class PartsTests
 		{
 			Application.dataPath = shipped;
 		}
+		// What was never saved is read from Resources.
+		Assert.Equal("English", new JSONSerialiser("AppInfo").Load<Dictionary<string, object>>()["DefaultLanguage"]);
 	}
 
 	// Job 25

@@ -68,6 +68,7 @@ namespace UnityEngine
 		}
 
 		public Transform transform { get { return ownTransform; } }
+		public SceneManagement.Scene scene { get { return new SceneManagement.Scene { isLoaded = !Engine.unloading || transform.root.gameObject.keep }; } }
 		public bool activeSelf { get { return active; } }
 
 		public bool activeInHierarchy

@@ -70,10 +70,18 @@ namespace UnityEngine
 		Escape
 	}
 
+	public enum TouchPhase
+	{
+		Began,
+		Moved,
+		Stationary
+	}
+
 	public struct Touch
 	{
 		public int fingerId;
 		public Vector2 position;
+		public TouchPhase phase;
 	}
 
 	/// <summary>
@@ -83,7 +91,7 @@ namespace UnityEngine
 	{
 		static Vector3 mouse;
 		static readonly bool[] held = new bool[3], wasHeld = new bool[3];
-		static Vector2[] fingers = new Vector2[0];
+		static Vector2[] fingers = new Vector2[0], lastFingers = new Vector2[0];
 		static float scroll;
 		static readonly HashSet<KeyCode> keysDown = new HashSet<KeyCode>(), keysUp = new HashSet<KeyCode>(), keysHeld = new HashSet<KeyCode>();
 
@@ -94,7 +102,11 @@ namespace UnityEngine
 		public static bool GetMouseButton(int button) { return held[button]; }
 		public static bool GetMouseButtonDown(int button) { return held[button] && !wasHeld[button]; }
 		public static bool GetMouseButtonUp(int button) { return !held[button] && wasHeld[button]; }
-		public static Touch GetTouch(int index) { return new Touch { fingerId = index, position = fingers[index] }; }
+		public static Touch GetTouch(int index)
+		{
+			TouchPhase phase = index >= lastFingers.Length ? TouchPhase.Began : lastFingers[index] == fingers[index] ? TouchPhase.Stationary : TouchPhase.Moved;
+			return new Touch { fingerId = index, position = fingers[index], phase = phase };
+		}
 		public static bool GetKeyDown(KeyCode key) { return keysDown.Contains(key); }
 		public static bool GetKeyUp(KeyCode key) { return keysUp.Contains(key); }
 
@@ -130,6 +142,7 @@ namespace UnityEngine
 		internal static void EndFrame()
 		{
 			Array.Copy(held, wasHeld, held.Length);
+			lastFingers = fingers;
 			scroll = 0;
 			keysUp.Clear();
 			keysUp.UnionWith(keysDown);
@@ -139,8 +152,8 @@ namespace UnityEngine
 
 		internal static void Clear()
 		{
-			EndFrame();
 			SetTouches();
+			EndFrame();
 			Array.Clear(held, 0, held.Length);
 			Array.Clear(wasHeld, 0, wasHeld.Length);
 			keysUp.Clear();
@@ -336,6 +349,14 @@ namespace UnityEngine
 
 namespace UnityEngine.SceneManagement
 {
+	/// <summary>
+	/// A scene as its objects see it: not loaded while it is being unloaded.
+	/// </summary>
+	public struct Scene
+	{
+		public bool isLoaded;
+	}
+
 	public static class SceneManager
 	{
 		public static AsyncOperation LoadSceneAsync(string sceneName)
