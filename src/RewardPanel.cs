@@ -26,8 +26,8 @@ public class RewardPanel : MonoBehaviour
 
     void Awake()
     {
-        // Index 4 is Reward.worm; the worm picture follows the chosen theme.
-        rewardImages[4] = GameInfo.Instance.wormSprites[(int)GameInfo.wormTheme];
+        // The worm picture follows the chosen theme.
+        rewardImages[(int)Reward.worm] = GameInfo.Instance.wormSprites[(int)GameInfo.wormTheme];
     }
 
     void Update()
