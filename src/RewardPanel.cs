@@ -133,7 +133,6 @@ public class RewardPanel : MonoBehaviour
         {
             GameInfo.wormExp[i] += steroidsCount;
         }
-        length = GameInfo.weaponExp.Keys.Count;
         // Iterates over a copy, because changing values while enumerating the dictionary itself
         // would throw.
         Dictionary<int, int> _weaponExp = new Dictionary<int, int>(GameInfo.weaponExp);
