@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class BackScript : MonoBehaviour {
 	bool flag;
-	MSprite b;
+	MSprite background;
 	public GameObject[] scaleObjects;
 	
 	public bool flagPodlojka;
@@ -12,17 +12,17 @@ public class BackScript : MonoBehaviour {
 	/// Fits the sprite to the world view and centres it there.
 	/// </summary>
 	void Start () {
-		b = (MSprite)GetComponent(typeof(MSprite));
-		b.scaleY = b.scaleX = 1;
+		background = GetComponent<MSprite>();
+		background.scaleY = background.scaleX = 1;
 		// Without flagPodlojka the larger ratio is used, so the sprite covers the view and may
 		// crop. With it, the smaller ratio fits the sprite inside, with 0.5 added to its height.
 		// For example, a 20×10 view and a 10×10 sprite give 2 and about 0.95.
 		if(!flagPodlojka)
-			b.scaleY = b.scaleX = Mathf.Max(MApplication.instance.worldViewArea.width/b.width ,MApplication.instance.worldViewArea.height/b.height );
+			background.scaleY = background.scaleX = Mathf.Max(MApplication.instance.worldViewArea.width/background.width ,MApplication.instance.worldViewArea.height/background.height );
 		else
-			b.scaleY = b.scaleX = Mathf.Min(MApplication.instance.worldViewArea.width/b.width ,MApplication.instance.worldViewArea.height/(b.height+0.5f) );		
-		b.x = MApplication.instance.worldViewArea.x + MApplication.instance.worldViewArea.width * 0.5f;
-		b.y = MApplication.instance.worldViewArea.y + MApplication.instance.worldViewArea.height * 0.5f;		
+			background.scaleY = background.scaleX = Mathf.Min(MApplication.instance.worldViewArea.width/background.width ,MApplication.instance.worldViewArea.height/(background.height+0.5f) );		
+		background.x = MApplication.instance.worldViewArea.x + MApplication.instance.worldViewArea.width * 0.5f;
+		background.y = MApplication.instance.worldViewArea.y + MApplication.instance.worldViewArea.height * 0.5f;		
 		GetComponent<MSprite>().alpha = alpha;
 		
 		if (scaleObjects != null && scaleObjects.Length > 0)
@@ -30,7 +30,7 @@ public class BackScript : MonoBehaviour {
 			// Scales the listed objects by the same factor as the background.
 			foreach (GameObject o in scaleObjects)
 			{
-				o.transform.localScale *= b.transform.localScale.x;
+				o.transform.localScale *= background.transform.localScale.x;
 			}
 		}
 	}
