@@ -41,7 +41,7 @@ public class Bullet : MonoBehaviour {
         GameManager.Instance.bot.isTurning = false;
         GameManager.Instance.Next();
         if (explosive) {
-            GameObject explosion = (GameObject)Instantiate(explosionAnim, transform.position, Quaternion.identity);
+            GameObject explosion = Instantiate(explosionAnim, transform.position, Quaternion.identity);
             explosion.GetComponent<Explosion>().damage = damage;
         }
         WeaponSound.Instance.PlayOneShot(destroy);

@@ -296,7 +296,7 @@ public class GameManager : MonoBehaviour {
 		cameraScript.GetTarget( wormTurn.transform );
 		cameraScript.SetOnCamera();
 
-		currentArrowPointer = Instantiate(arrowPointerPrefab, wormTurn.transform.position + new Vector3(0, arrowPointerHeight, 0), Quaternion.identity) as GameObject;
+		currentArrowPointer = Instantiate(arrowPointerPrefab, wormTurn.transform.position + new Vector3(0, arrowPointerHeight, 0), Quaternion.identity);
 		currentArrowPointer.GetComponent<PointerArrow>().target = wormTurn.transform;
 
 		ready = true;
@@ -424,7 +424,7 @@ public class GameManager : MonoBehaviour {
 		// A null worm means the game ended, so no arrow is placed.
 		if( wormTurn != null )
 		{
-			currentArrowPointer = Instantiate(arrowPointerPrefab, wormTurn.transform.position + new Vector3(0, arrowPointerHeight, 0), Quaternion.identity) as GameObject;
+			currentArrowPointer = Instantiate(arrowPointerPrefab, wormTurn.transform.position + new Vector3(0, arrowPointerHeight, 0), Quaternion.identity);
 			currentArrowPointer.GetComponent<PointerArrow>().target = wormTurn.transform;
 		}
 	}

@@ -73,8 +73,7 @@ public class MultiplayerPanel : MonoBehaviour
             var prefab = Resources.Load<MultiplayerPanel>(PREFAB_NAME);
             if (prefab != null)
             {
-                var obj = Instantiate(prefab)as MultiplayerPanel;
-                Instance = obj;
+                Instance = Instantiate(prefab);
             }
             else
             {

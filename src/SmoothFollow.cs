@@ -95,7 +95,7 @@ public class SmoothFollow : MonoBehaviour {
 			if (Input.GetMouseButton (0) && Input.touchCount<2 && !zooming) {
 				// Drag delta is previous minus current, so the view follows the finger.
 				Move (initialTouchPosition0 - new Vector2 (Input.mousePosition.x, Input.mousePosition.y));
-				initialTouchPosition0 = (Vector2) Input.mousePosition;
+				initialTouchPosition0 = Input.mousePosition;
 			}
 		}
 

@@ -37,7 +37,7 @@ public class Weapon : MonoBehaviour {
 
 	public virtual void Shot(Vector3 position, float angle, float force){
 		Vector3 bulletAngle = new Vector3 (0f,0f,angle);
-		GameObject go = (GameObject)Instantiate (bullet, position, Quaternion.Euler(bulletAngle));
+		GameObject go = Instantiate (bullet, position, Quaternion.Euler(bulletAngle));
 		// Angle is in degrees; the impulse is the unit direction times weaponPower times the
 		// charged force.
 		Vector2 bulletForce = new Vector2 (Mathf.Cos (angle*Mathf.PI/180.0f), Mathf.Sin (angle*Mathf.PI/180.0f))*weaponPower*force;

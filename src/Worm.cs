@@ -194,7 +194,7 @@ public class Worm : MonoBehaviour {
 	void OnDestroy(){
 		if (!gameObject.scene.isLoaded)
 			return;
-		GameObject go = (GameObject)Instantiate (deathExplosion, transform.position, Quaternion.identity);
+		GameObject go = Instantiate (deathExplosion, transform.position, Quaternion.identity);
 		go.GetComponent<Explosion> ().damage = deathDamage;
 
 		RemoveFromTeam();
@@ -216,7 +216,7 @@ public class Worm : MonoBehaviour {
 
 		currentHP -= damage;
 
-		GameObject go = (GameObject)Instantiate (damageText, transform.position, Quaternion.identity);
+		GameObject go = Instantiate (damageText, transform.position, Quaternion.identity);
 		go.GetComponent<DamageCanvas> ().damageTaken = damage;
 
 		// At 0 HP or below the worm is destroyed and the explosion plays; otherwise a random ouch
