@@ -293,7 +293,7 @@ public class GameManager : MonoBehaviour {
 		turnOwner = GetRandomOwner();
 		wormTurn = GetRandomWorm();
 
-		cameraScript.GetTarget( wormTurn.transform );
+		cameraScript.SetTarget( wormTurn.transform );
 		cameraScript.SetOnCamera();
 
 		currentArrowPointer = Instantiate(arrowPointerPrefab, wormTurn.transform.position + new Vector3(0, arrowPointerHeight, 0), Quaternion.identity);

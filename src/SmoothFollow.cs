@@ -171,7 +171,7 @@ public class SmoothFollow : MonoBehaviour {
 		}
 	}
 
-	public void GetTarget(Transform inputTarget){
+	public void SetTarget(Transform inputTarget){
 		target = inputTarget;
 	}
 

@@ -42,7 +42,7 @@ public class Weapon : MonoBehaviour {
 		// charged force.
 		Vector2 bulletForce = new Vector2 (Mathf.Cos (angle*Mathf.PI/180.0f), Mathf.Sin (angle*Mathf.PI/180.0f))*weaponPower*force;
 
-		Camera.main.GetComponent<SmoothFollow>().GetTarget (go.transform);
+		Camera.main.GetComponent<SmoothFollow>().SetTarget (go.transform);
 
 		go.GetComponent<Rigidbody2D> ().AddForce (bulletForce, ForceMode2D.Impulse);
 		go.GetComponent<Bullet> ().damage = damage;
