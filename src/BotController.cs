@@ -96,8 +96,7 @@ public class BotController : MonoBehaviour
     private GameObject ChooseTarget()
     {
         int playerId = Random.Range(0, GameManager.Instance.teamPlayer.Count);
-        GameObject target = GameManager.Instance.teamPlayer[playerId];
-        return target;
+        return GameManager.Instance.teamPlayer[playerId];
     }
     public float CalculateAngle()
     {

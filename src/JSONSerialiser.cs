@@ -35,23 +35,20 @@ public class JSONSerialiser {
 
     public T Load<T>() where T : new()
     {
-        T inst;
         // Load uses the bare name without ".json", the extension that Save appends.
         TextAsset jsonfile = File.Exists(path + ".json") ? new TextAsset(File.ReadAllText(path + ".json")) : Resources.Load<TextAsset>(filename);
 
         if (jsonfile == null)
         {
             // A missing file yields a fresh item rather than null.
-            inst = ItemFactory<T>.GetNewItem();
-            return inst;
+            return ItemFactory<T>.GetNewItem();
         }
         else
         {
            
             // The cast only succeeds if T matches the type MiniJSON returns for the file's
             // top-level value.
-            inst = (T)MiniJSON.Json.Deserialize(jsonfile.text);
-            return inst;
+            return (T)MiniJSON.Json.Deserialize(jsonfile.text);
         }
 
     }

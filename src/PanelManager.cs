@@ -152,15 +152,13 @@ public class PanelManager : MonoBehaviour
     private MenuStates NextState()
     {
         // Wraps with modulo, so team goes to arena; the order of MenuStates must match NextPanel.
-        MenuStates n = (MenuStates)(((int)menuState + 1) % Enum.GetNames(typeof(MenuStates)).Length);
-        return n;
+        return (MenuStates)(((int)menuState + 1) % Enum.GetNames(typeof(MenuStates)).Length);
     }
     private MenuStates PreviousState()
     {
         // Adding the count before the modulo keeps the result non-negative, so arena goes back to
         // team.
-        MenuStates p = (MenuStates)(((int)menuState - 1 + Enum.GetNames(typeof(MenuStates)).Length) % Enum.GetNames(typeof(MenuStates)).Length);
-        return p;
+        return (MenuStates)(((int)menuState - 1 + Enum.GetNames(typeof(MenuStates)).Length) % Enum.GetNames(typeof(MenuStates)).Length);
     }
 
     /// <summary>
