@@ -265,28 +265,24 @@ public class GameInfo : MonoBehaviour {
 
 	public static void SaveTutorial()
 	{
-		int t = tutorial ? 1 : 0;
-		PlayerPrefs.SetInt(path + "tutorial", t);
+		PlayerPrefs.SetInt(path + "tutorial", tutorial ? 1 : 0);
 	}
 	public static void LoadTutorial()
 	{
 		// A missing key defaults to 1, so new installs start in tutorial mode.
-		int t = PlayerPrefs.GetInt(path + "tutorial", 1);
-		tutorial = t == 1 ? true : false;
+		tutorial = PlayerPrefs.GetInt(path + "tutorial", 1) == 1 ? true : false;
 	}
 
 	public static void SaveTheme()
 	{
-		int tmp = themeChosen ? 1 : 0;
-		PlayerPrefs.SetInt(path + "themeChosen", tmp);
+		PlayerPrefs.SetInt(path + "themeChosen", themeChosen ? 1 : 0);
 		PlayerPrefs.SetInt(path + "theme", (int)wormTheme);
 	}
 	public static void LoadTheme()
 	{
 		// The theme is stored as the enum's int value. The default of 0 is red.
 		wormTheme = (WormTheme)PlayerPrefs.GetInt(path + "theme", 0);
-		int tmp = PlayerPrefs.GetInt(path + "themeChosen", 0);
-		themeChosen = tmp == 1 ? true : false;
+		themeChosen = PlayerPrefs.GetInt(path + "themeChosen", 0) == 1 ? true : false;
 	}
 
 	/// <summary>
