@@ -197,11 +197,11 @@ public class AchievementsManager
     public static void LoadAchievements()
     {
 
-		XmlParse xmlParse = new XmlParse (achXmlPath);
-		achs = xmlParse.Load<List<Achievement>> ();
+		XmlParse achXmlParse = new XmlParse (achXmlPath);
+		achs = achXmlParse.Load<List<Achievement>> ();
 
-		XmlParse xmlParse2 = new XmlParse (levelsXmlPath);
-		levelsInfo = xmlParse2.Load<PlayerLevelsInfo> ();
+		XmlParse levelsXmlParse = new XmlParse (levelsXmlPath);
+		levelsInfo = levelsXmlParse.Load<PlayerLevelsInfo> ();
 
 		for (int i = 0; i < PlayerLevels.Length; i++) {
 			// The level formula is A times (i plus Z) to the power Pow, plus B times i, plus C.
@@ -213,11 +213,11 @@ public class AchievementsManager
 
     public static void Save()
     {
-		XmlParse xmlParse = new XmlParse (achXmlPath);
-		xmlParse.Save<List<Achievement>> (achs);
+		XmlParse achXmlParse = new XmlParse (achXmlPath);
+		achXmlParse.Save<List<Achievement>> (achs);
 
-		XmlParse xmlParse2 = new XmlParse (levelsXmlPath);
-		xmlParse2.Save<PlayerLevelsInfo> (levelsInfo);
+		XmlParse levelsXmlParse = new XmlParse (levelsXmlPath);
+		levelsXmlParse.Save<PlayerLevelsInfo> (levelsInfo);
 
     }
 }
