@@ -23,7 +23,7 @@ public class BackScript : MonoBehaviour {
 			background.scaleY = background.scaleX = Mathf.Min(MApplication.instance.worldViewArea.width/background.width ,MApplication.instance.worldViewArea.height/(background.height+0.5f) );		
 		background.x = MApplication.instance.worldViewArea.x + MApplication.instance.worldViewArea.width * 0.5f;
 		background.y = MApplication.instance.worldViewArea.y + MApplication.instance.worldViewArea.height * 0.5f;		
-		GetComponent<MSprite>().alpha = alpha;
+		background.alpha = alpha;
 		
 		if (scaleObjects != null && scaleObjects.Length > 0)
 		{
